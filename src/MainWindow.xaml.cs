@@ -17,6 +17,7 @@ using microsensys.DevTools;
 using microsensys.DevTools.Communication.SerialPort;
 using microsensys.DevTools.Communication;
 using microsensys.DevTools.Converter;
+using microsensys.DevTools.Folder;
 using microsensys.DevTools.DataStructures.UHF;
 using microsensys.DevTools.Communication.InterfaceControl;
 using microsensys.DevTools.Communication.Protocols;
@@ -1695,7 +1696,7 @@ namespace TELID200_Configuration_Tool
                     }
                     // Measurement Parameter
                     newConfig.DigitsSeparator = ParamFunctions.DecSeparatorfromSelection(ComboBox_Seperator.SelectedIndex);
-                    newConfig.OutputFormat = (byte)ParamFunctions.DatasetFormatfromSelection(ComboBox_OutputFormat.SelectedIndex);
+                    newConfig.OutputFormat = ParamFunctions.DatasetFormatfromSelection(ComboBox_OutputFormat.SelectedIndex);
                     newConfig.NumMeasure = (byte)ParamFunctions.CountMeasurefromSelection(ComboBox_Meascount.SelectedIndex);
                     newConfig.AutoMeasure = CheckBox_Auto.IsChecked.Value;
                     // byte.Parse throws for an empty or out-of-range value, for example 300. The
