@@ -1666,7 +1666,7 @@ namespace TELID200_Configuration_Tool
                         if (MSSCode.Substring(1, 1) == "E")
                         {
                             newConfig.MeasureMagnitude += 0x01;
-                            newConfig.Unit_param2 = (PanelParamUnit.Children[0] as AppParamControl).Get_TempUnitConfiguration();
+                            newConfig.Unit_param1 = (PanelParamUnit.Children[0] as AppParamControl).Get_PressUnitConfiguration();
                         }
                         else if (MSSCode.Substring(1, 1) == "J")
                         {
@@ -1680,7 +1680,7 @@ namespace TELID200_Configuration_Tool
                         if (MSSCode.Substring(1, 1) == "E")
                         {
                             newConfig.MeasureMagnitude += 0x02;
-                            newConfig.Unit_param1 = (PanelParamUnit.Children[0] as AppParamControl).Get_PressUnitConfiguration();
+                            newConfig.Unit_param2 = (PanelParamUnit.Children[0] as AppParamControl).Get_TempUnitConfiguration();
                         }
                         else if (MSSCode.Substring(1, 1) == "J")
                         {
@@ -1999,8 +1999,8 @@ namespace TELID200_Configuration_Tool
                     break;
 
                 case 'E':
-                    CheckBox_Temp.IsChecked = ((m_selected.MeasureMagnitude & 1) == 1);
-                    CheckBox_Press.IsChecked = ((m_selected.MeasureMagnitude & 2) >> 1 == 1);
+                    CheckBox_Press.IsChecked = ((m_selected.MeasureMagnitude & 1) == 1);
+                    CheckBox_Temp.IsChecked = ((m_selected.MeasureMagnitude & 2) >> 1 == 1);
                     CheckBox_Press.IsEnabled = CheckBox_Temp.IsEnabled = true;
                     CheckBox_Press.Visibility = CheckBox_Temp.Visibility = Visibility.Visible;
                     break;
@@ -2060,6 +2060,9 @@ namespace TELID200_Configuration_Tool
 
             //Sensor Parameter
             ComboBox_measureType.SelectedIndex = ParamFunctions.GetMessTypeSelection(m_selected.messtype);
+            TextBox_MeasSample.Text = string.Format("{0}", m_selected.samplerate);
+            TextBox_MeasResoluction.Text = string.Format("{0}", m_selected.resolution);
+            TextBox_MeasRange.Text = string.Format("{0}", m_selected.range);
             if (GridConfigParam.IsEnabled == false) GridConfigParam.IsEnabled = true;
         }
 

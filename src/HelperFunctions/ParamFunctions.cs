@@ -98,7 +98,7 @@ namespace TELID200_Configuration_Tool.HelperFunctions
         }
         public static int SelectionfromRigthDigits(byte _value)
         {
-            // Accepts only 0-3. A stored value of 4 shows as index 2.
+            // Reverse of RightDigitsfromSelection, 0-4. Unknown values give index 2.
             switch (_value)
             {
                 case 0:
@@ -109,6 +109,8 @@ namespace TELID200_Configuration_Tool.HelperFunctions
                     return 2;
                 case 3:
                     return 3;
+                case 4:
+                    return 4;
                 default:
                     return 2;
             }
