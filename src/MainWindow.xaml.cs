@@ -1747,10 +1747,8 @@ namespace TELID200_Configuration_Tool
                         if (extFile.EndsWith(".tff"))
                         {
                             // The firmware file name is split on '_', and the second part must
-                            // equal the three-character MSS code. The full path is split, so an
-                            // underscore anywhere in the folder path changes which part is
-                            // compared.
-                            string[] filestring = extFile.Split('_');
+                            // equal the three-character MSS code.
+                            string[] filestring = System.IO.Path.GetFileName(extFile).Split('_');
                             if (!string.IsNullOrEmpty(this.MSSCode) & filestring[1] == this.MSSCode)
                             {
                                 return true;
