@@ -672,7 +672,7 @@ namespace TELID200_Configuration_Tool
                             case "TELID Searching":
                                 if (e.Data == null)
                                     return;
-                                ((Storyboard)FindResource("DAscanning")).Stop();
+                                ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
 
                                 // When writing to a tag whose UID differs from the one that was
                                 // read, the user must confirm first. The dialog's "don't show
@@ -787,7 +787,7 @@ namespace TELID200_Configuration_Tool
                                 }
                                 catch
                                 {
-                                    ((Storyboard)FindResource("DAscanning")).Stop();
+                                    ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
                                     Image_TELID.Source = new BitmapImage(new Uri(@"\Resources\TELID200-configuration-tool---no-TELID.png", UriKind.Relative));
                                     MessageBox.Show(UIInfoString.BadFormatTELID);
                                     m_RFIDreader.CancelOperation();
@@ -826,7 +826,7 @@ namespace TELID200_Configuration_Tool
                                 if (records == null || records != null && records.Count() < 3)
                                 {
                                     m_config = null;
-                                    ((Storyboard)FindResource("DAscanning")).Stop();
+                                    ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
                                     Image_TELID.Source = new BitmapImage(new Uri(@"\Resources\TELID200-configuration-tool---no-TELID.png", UriKind.Relative));
                                     MessageBox.Show("The current TELID have not a right NDEF Format!. Please check the Initialization of TELID®.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                                     m_RFIDreader.CancelOperation();
@@ -981,7 +981,7 @@ namespace TELID200_Configuration_Tool
                                 m_responseBytes.AddRange(e.Data.GetRange(1, e.Data.Count() - 1));
                                 if (ProtocolCheck.GetResultInAnswer(m_responseBytes.ToArray()) != 0)
                                 {
-                                    ((Storyboard)FindResource("DAscanning")).Stop();
+                                    ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
                                     Image_TELID.Source = new BitmapImage(new Uri(@"\Resources\TELID200-configuration-tool---no-TELID.png", UriKind.Relative));
                                     MessageBox.Show("Bootloader Status ERROR. Update could not be started!", "Bootloader ERROR", MessageBoxButton.OK, MessageBoxImage.Hand);
                                     return;
@@ -1075,7 +1075,7 @@ namespace TELID200_Configuration_Tool
                         // 36-retry limit below set TAGnotfound.
                         if (e.Result == 254)
                         {
-                            ((Storyboard)FindResource("DAscanning")).Stop();
+                            ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
                             if (TAGnotfound == true)
                             {
                                 MessageBox.Show(UIInfoString.TELIDnotfound, "Information", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1125,7 +1125,7 @@ namespace TELID200_Configuration_Tool
                                 }
                             }
 
-                            ((Storyboard)FindResource("DAscanning")).Stop();
+                            ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
                             GridDescripton.Visibility = Visibility.Hidden;
                             GridConfigParam.IsEnabled = false;
                         }
@@ -1136,7 +1136,7 @@ namespace TELID200_Configuration_Tool
                             // that follows arrives.
                             if (m_errorcounter > 100)
                             {
-                                ((Storyboard)FindResource("DAscanning")).Stop();
+                                ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
                                 m_errorcounter = 0;
                                 TAGnotfound = true;
                                 m_RFIDreader.CancelOperation();
@@ -1831,7 +1831,7 @@ namespace TELID200_Configuration_Tool
                 // The search picture is shown and made to pulse until the search finishes or
                 // fails.
                 Image_TELID.Source = new BitmapImage(new Uri(@"Resources\TELIDsearch.png", UriKind.Relative));
-                ((Storyboard)FindResource("DAscanning")).Begin(Image_TELID);
+                ((Storyboard)FindResource("DAscanning")).Begin(Image_TELID, true);
                 if (GridDescripton.Visibility != Visibility.Collapsed)
                     GridDescripton.Visibility = Visibility.Hidden;
                
@@ -1881,7 +1881,7 @@ namespace TELID200_Configuration_Tool
                 // passed.
                 lastTELID = TELID_ID;
                 Image_TELID.Source = new BitmapImage(new Uri(@"Resources\TELIDsearch.png", UriKind.Relative));
-                ((Storyboard)FindResource("DAscanning")).Begin(Image_TELID);
+                ((Storyboard)FindResource("DAscanning")).Begin(Image_TELID, true);
                 StartTELIDSearchCommand();
             }
             catch (Exception ex)
