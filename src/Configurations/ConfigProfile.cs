@@ -154,9 +154,9 @@ namespace TELID200_Configuration_Tool.Configurations
             {
                 return this.m_configbytes;
             }
-            // Offsets below assume the name encodes to 16 bytes and the separator to 1 byte. The
-            // padding loop only fills at the end.
-            result.AddRange(ASCII.ToByteArray(this.ProfileName));
+            // The name is padded with spaces or cut to 16 characters, and the separator is 1 byte,
+            // so the offsets below hold. The padding loop only fills at the end.
+            result.AddRange(ASCII.ToByteArray(this.ProfileName.PadRight(16).Substring(0, 16)));
             result.Add(this.MeasureMagnitude);
             result.Add(this.Unit_param1.units);
             result.Add(this.Unit_param2.units);

@@ -89,6 +89,21 @@ namespace TELID200_Configuration_Tool.Tests
             Assert.All(bytes.Skip(30).Take(6).Concat(bytes.Skip(40)), b => Assert.Equal(0, b));
         }
 
+        [Theory]
+        [InlineData("", "                ")]
+        [InlineData("A profile name over 16", "A profile name o")]
+        public void WriteConfiguration_NameIsPaddedOrCutTo16Bytes(string name, string stored)
+        {
+            ConfigProfile profile = new ConfigProfile { ProfileName = name, MeasureMagnitude = 0x07, Delayms = 20 };
+
+            List<byte> bytes = profile.GetConfigBytes();
+
+            Assert.Equal(48, bytes.Count);
+            Assert.Equal(stored, System.Text.Encoding.ASCII.GetString(bytes.Take(16).ToArray()));
+            Assert.Equal(new byte[] { 0x07, (byte)',' }, new[] { bytes[16], bytes[25] });
+            Assert.Equal(20, bytes[29]);
+        }
+
         [Fact]
         public void WriteConfiguration_ParsedAreaComesBackByteForByte()
         {
