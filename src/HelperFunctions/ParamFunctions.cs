@@ -25,14 +25,15 @@ namespace TELID200_Configuration_Tool.HelperFunctions
 
         public static byte SelectionfromUnit(Units _unit)
         {
-            // Humidity maps back to index 0, so unit-to-index-to-unit does not restore
-            // HumidityRel.
+            // Reverse of UnitfromSelection. Unknown units give index 0.
             switch (_unit)
             {
                 case Units.Temp_Celcius:
                     return 0;
                 case Units.Temp_Fahrenheit:
                     return 1;
+                case Units.HumidityRel:
+                    return 2;
                 default:
                     return 0;
             }

@@ -13,5 +13,12 @@ namespace TELID200_Configuration_Tool.Tests
             for (int index = 0; index <= 3; index++)
                 Assert.Equal(index, ParamFunctions.SelectionfromLeftDigits(ParamFunctions.LeftDigitsfromSelection(index)));
         }
+
+        [Fact]
+        public void UnitSelections_RoundTripThroughTheUnit()
+        {
+            for (int index = 0; index <= 2; index++)
+                Assert.Equal(index, ParamFunctions.SelectionfromUnit(ParamFunctions.UnitfromSelection(index)));
+        }
     }
 }
