@@ -464,11 +464,11 @@ namespace TELID200_Configuration_Tool.HelperControls
             string[] expectedResult = (DecSeparator != ".") ? string.Format(unitOut, displayVal).Split(DecSeparator.ToCharArray()[0]) : string.Format(unitOut, displayVal).Replace(",", DecSeparator).Split(DecSeparator.ToCharArray()[0]);
             if (expectedResult.Count() > 1)
             {
-                TextBox_TresultVolt.Text = expectedResult[0].Replace('0', ' ') + DecSeparator + expectedResult[1];
+                TextBox_TresultVolt.Text = expectedResult[0].TrimStart('0').PadLeft(expectedResult[0].Length) + DecSeparator + expectedResult[1];
             }
             else
             {
-                TextBox_TresultVolt.Text = expectedResult[0].Replace('0', ' ');
+                TextBox_TresultVolt.Text = expectedResult[0].TrimStart('0').PadLeft(expectedResult[0].Length);
             }
         }
 
@@ -679,7 +679,7 @@ namespace TELID200_Configuration_Tool.HelperControls
         public MeasureParam Get_ForceUnitConfiguration()
         {
             List<byte> temp = new List<byte>();
-            if (ComboBox_PressUnit.SelectedIndex == -1) { return new MeasureParam(); }
+            if (ComboBox_VoltUnit.SelectedIndex == -1) { return new MeasureParam(); }
             switch (ComboBox_VoltUnit.SelectedIndex)
             {
                 case 0:
