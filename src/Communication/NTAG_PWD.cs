@@ -1,9 +1,15 @@
+using System;
+using System.Configuration;
+
 namespace TELID200_Configuration_Tool.Communication
 {
+    /// <summary>
+    /// The tag's read and write passwords, hex values from the appSettings of App.config.
+    /// </summary>
     public struct NTAG_PWD
     {
-        public const uint PWD_Read = 0x63608761;
-        public const uint PWD_Write = 0xB9527DD3;
+        public static readonly uint PWD_Read = Convert.ToUInt32(ConfigurationManager.AppSettings["PWD_Read"], 16);
+        public static readonly uint PWD_Write = Convert.ToUInt32(ConfigurationManager.AppSettings["PWD_Write"], 16);
     }
     /// <summary>
     /// Bit masks selecting which password a SET_PASSWORD call targets.
