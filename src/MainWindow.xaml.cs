@@ -757,7 +757,7 @@ namespace TELID200_Configuration_Tool
                             case "GET_RANDOM":
                                 // The first byte of the GET_RANDOM answer is a status byte; the
                                 // two random bytes follow it.
-                                if (e.Data != null & e.Data[0] == 0)
+                                if (e.Data != null && e.Data[0] == 0)
                                 {
                                     m_RndBytes = new byte[] { e.Data[1], e.Data[2] };
                                 }
@@ -772,7 +772,7 @@ namespace TELID200_Configuration_Tool
                                     return;
                                 // A header answer longer than 16 bytes carries a leading status
                                 // byte.
-                                if (e.Data.Count > 16) e.Data.Remove(0);
+                                if (e.Data.Count > 16) e.Data.RemoveAt(0);
                                 try
                                 {
                                     // A new decoder is created here, so a header read always
@@ -896,7 +896,7 @@ namespace TELID200_Configuration_Tool
                                     // for example 01.02.0A.
                                     m_responseBytes.AddRange(e.Data.GetRange(1, e.Data.Count() - 1));
                                     byte[] dataInBytes = ProtocolCheck.GetDataInAnswer(m_responseBytes.ToArray(), false);
-                                    if (dataInBytes != null & dataInBytes.Count() >= 5)
+                                    if (dataInBytes != null && dataInBytes.Count() >= 5)
                                     {
                                         Texblock_fwinfo.Text = string.Format("{0:X2}.{1:X2}.{2:X2}", dataInBytes[0], dataInBytes[1], dataInBytes[2]);
 
@@ -1413,6 +1413,7 @@ namespace TELID200_Configuration_Tool
             catch (Exception ex)
             {
                 Tracer.WriteLine(ex.Message);
+                cmdset.Clear();
             }
             if(cmdset.Count > 0)
                 m_RFIDreader.StartSendingCommands(cmdset);
@@ -1425,7 +1426,7 @@ namespace TELID200_Configuration_Tool
         {
             List<Command> cmdset = new List<Command>()
             {
-                new Command("FIELD_OFF", m_RFIDreader.getv4Command(0x10, Reader_CMDs.GetSetRFState, new byte[]{0x30, 0x01})),
+                new Command("FIELD_OFF", m_RFIDreader.getv4Command(0x10, Reader_CMDs.GetSetRFState, new byte[]{0x30, 0x00})),
             };
             m_RFIDreader.StartSendingCommands(cmdset);
         }
@@ -1645,7 +1646,7 @@ namespace TELID200_Configuration_Tool
                     // New parameters start as type 0 with value 50 until a selected sensor
                     // overwrites them.
                     ConfigProfile newConfig = new ConfigProfile();
-                    newConfig.ProfileName = (!string.IsNullOrEmpty(ComboBox_profile.Text)) ? ComboBox_profile.Text : _config.ConfigProfile.Profiles[_config.ConfigProfile.ProfileSelection].ProfileName;
+                    newConfig.ProfileName = (!string.IsNullOrEmpty(ComboBox_profile.Text)) ? ComboBox_profile.Text : _config.ConfigProfile.Profiles[_config.ConfigProfile.ProfileSelection - 1].ProfileName;
                     UHF_TagUID_MSS MSScode = new UHF_TagUID_MSS(TELID_ID);
                     newConfig.Unit_param1 = new MeasureParam(0x00, 50);
                     newConfig.Unit_param2 = new MeasureParam(0x00, 50);
@@ -2100,7 +2101,7 @@ namespace TELID200_Configuration_Tool
                 byte magSel = 0;
                 // The mask is rebuilt from the check boxes with the same bit layout as
                 // GetCurrentProfileParam, and the selected profile is updated in place.
-                switch (TELID_Type)
+                switch (MSSCode.Substring(1, 1))
                 {
                     case "A":
                     case "B":

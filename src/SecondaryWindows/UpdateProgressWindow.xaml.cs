@@ -23,7 +23,7 @@ namespace TELID200_Configuration_Tool.SecondaryWindows
         {
             get
             {
-                return IsEnabled;                
+                return Application.Current.Windows.OfType<UpdateProgressWindow>().Contains(this);
             }
         }
         /// <summary>
