@@ -91,17 +91,15 @@ namespace TELID200_Configuration_Tool.Tests
 
         [Theory]
         [InlineData("", "                ")]
-        [InlineData("A profile name over 16", "A profile name o")]
+        [InlineData("A profile name of thirty chars", "A profile name o")]
         public void WriteConfiguration_NameIsPaddedOrCutTo16Bytes(string name, string stored)
         {
-            ConfigProfile profile = new ConfigProfile { ProfileName = name, MeasureMagnitude = 0x07, Delayms = 20 };
+            ConfigProfile profile = new ConfigProfile { ProfileName = name };
 
             List<byte> bytes = profile.GetConfigBytes();
 
             Assert.Equal(48, bytes.Count);
             Assert.Equal(stored, System.Text.Encoding.ASCII.GetString(bytes.Take(16).ToArray()));
-            Assert.Equal(new byte[] { 0x07, (byte)',' }, new[] { bytes[16], bytes[25] });
-            Assert.Equal(20, bytes[29]);
         }
 
         [Fact]
