@@ -524,15 +524,15 @@ namespace TELID200_Configuration_Tool
                 // the same list.
                 switch (_cmd.Name)
                 {
-                    case "Set PWD write":
-                    case "Set PWD read":
+                    case CommandNames.SET_PASSWORD_AREA1write:
+                    case CommandNames.SET_PASSWORD_AREA1read:
                         // m_RndBytes stays null until a SELECT answer has been handled. Until then
                         // the queued placeholder bytes go out unchanged.
                         if (m_RndBytes != null)
                         {
                             uint orgPwd = 0;
                             byte writeOrRead;
-                            if (_cmd.Name == "Set PWD read")
+                            if (_cmd.Name == CommandNames.SET_PASSWORD_AREA1read)
                             {
                                 // The read password and the write password are told apart by this
                                 // selector byte, 0x40 for read and 0x80 for write. The same values
@@ -613,14 +613,14 @@ namespace TELID200_Configuration_Tool
                     {
                         switch (e.OperationName)
                         {
-                            case "NDEF Message complete":
+                            case CommandNames.NDEF_WRITE_COMPLETE:
                                 return;
 
-                            case "STOP Script Command":
+                            case CommandNames.STOP_SCRIPT:
                                 Tracer.WriteLine("SPC STOPPED -> Set Reader DOC Mode");
                                 return;
 
-                            case "Get Reader Information":
+                            case CommandNames.GET_READER_INFO:
                                 if (e.Data == null)
                                     return;
 
@@ -657,7 +657,7 @@ namespace TELID200_Configuration_Tool
                                 Button_GetConfig.Focus();
                                 return;
 
-                            case "Search TELID started":
+                            case CommandNames.START_SEARCH:
                                 TAGnotfound = false;
                                 ProgressBar_process.IsIndeterminate = true;
                                 if (ProgressBar_process.Visibility != Visibility.Visible)
@@ -669,7 +669,7 @@ namespace TELID200_Configuration_Tool
                                 ResetCurrentParameters();
                                 return;
 
-                            case "TELID Searching":
+                            case CommandNames.SEARCH_TELID:
                                 if (e.Data == null)
                                     return;
                                 ((Storyboard)FindResource("DAscanning")).Stop(Image_TELID);
@@ -701,12 +701,12 @@ namespace TELID200_Configuration_Tool
                                 StartSensdingSecProtectionCommands();
                                 break;
 
-                            case "SELECT":
+                            case CommandNames.SELECT:
                                 if (m_RndBytes == null)
                                     m_RndBytes = new byte[2];
                                 break;
 
-                            case "Check protection register status":
+                            case CommandNames.CHECK_PROTECTION_CONFIG:
                                 if (e.Data == null)
                                 {
                                     m_RFIDreader.CancelOperation();
@@ -754,7 +754,7 @@ namespace TELID200_Configuration_Tool
                                 TELID_OpMode = OperationModes.NULL;
                                 break;
 
-                            case "GET_RANDOM":
+                            case CommandNames.GET_RANDOM:
                                 // The first byte of the GET_RANDOM answer is a status byte; the
                                 // two random bytes follow it.
                                 if (e.Data != null && e.Data[0] == 0)
@@ -767,7 +767,7 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "Get Ndef Header Information":
+                            case CommandNames.GET_NDEF_HEADER:
                                 if (e.Data == null)
                                     return;
                                 // A header answer longer than 16 bytes carries a leading status
@@ -794,7 +794,7 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "Read Synch Blcok config":
+                            case CommandNames.READ_SYNCH_BLOCK:
                                 if (e.Data == null)
                                     return;
                                 if (m_config == null)
@@ -804,7 +804,7 @@ namespace TELID200_Configuration_Tool
                                 m_config.SynchByteBlock = e.Data.GetRange(1, 2).ToArray();
                                 break;
 
-                            case "Get Ndef message Data":
+                            case CommandNames.GET_NDEF_DATA:
                                 if (e.Data == null)
                                     return;
                                 // An answer with more than 4 bytes carries a leading status byte.
@@ -819,7 +819,7 @@ namespace TELID200_Configuration_Tool
                                 ProgressBar_process.Value++;
                                 break;
 
-                            case "Ndef message read completed":
+                            case CommandNames.NDEF_COMPLETE:
                                 NDEF_Record[] records = m_config.NDEF_message.GetNdefRecordsOfFirstNdefMessage();
                                 // At least three records are required, because the ID/type record
                                 // is at index 1 and the custom text record is at index 2.
@@ -841,7 +841,7 @@ namespace TELID200_Configuration_Tool
                                 ProgressBar_process.Value++;
                                 break;
 
-                            case "Read Configuration Data":
+                            case CommandNames.GET_CONFIG_PROFILE:
                                 if (e.Data == null)
                                     return;
                                 // Answers of 5 bytes or more than 32 bytes carry a leading status
@@ -853,7 +853,7 @@ namespace TELID200_Configuration_Tool
                                 ProgressBar_process.Value++;
                                 break;
 
-                            case "TELID Config Profile read completed":
+                            case CommandNames.GET_CONFIG_COMPLETE:
                                 if (TELIDConfigBytes == null | TELIDConfigBytes.Count < 0)
                                 {
                                     MessageBox.Show(UIInfoString.ConfigError, "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -869,7 +869,7 @@ namespace TELID200_Configuration_Tool
                                 Start_ReadCurrentFw(m_config.SynchByteBlock);
                                 break;
 
-                            case "write FW Version in EEPROM":
+                            case CommandNames.WRITE_REQUEST_FW_VERSION:
                                 // The buffer is emptied before each EEPROM write of the version
                                 // command. This way the later read appends only the current
                                 // answer.
@@ -888,7 +888,7 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "TELID FW Version read information":
+                            case CommandNames.READ_RESPONSE_FW_VERSION:
                                 if (Communication.TransparentCMD.IsTransparentStatusOk(e.Data))
                                 {
                                     // The status byte is skipped before the answer is collected.
@@ -927,7 +927,7 @@ namespace TELID200_Configuration_Tool
                                 Button_SetConfig.IsEnabled = Button_GetConfig.IsEnabled = true;
                                 break;
 
-                            case "check Custom Record Format":
+                            case CommandNames.CHECK_CUSTOM_RECORD:
                                 if (!e.CompareOK)
                                 {
                                     MessageBox.Show("Invalid Custom NDEF Record Format!", "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -936,12 +936,12 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "NDEFmessage Data write":
-                            case "Write Configuration Data":
+                            case CommandNames.SET_NDEF_CONFIG:
+                            case CommandNames.SET_CONFIG_PROFILE:
                                 ProgressBar_process.Value++;
                                 break;
 
-                            case "TELID Config profile write complete":
+                            case CommandNames.SET_CONFIG_COMPLETE:
                                 ProgressBar_process.Value++;
                                 save_configuration = true;
 
@@ -955,7 +955,7 @@ namespace TELID200_Configuration_Tool
                                 MessageBox.Show(" TELID® configuration written succesfully ", "Success", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                                 break;
 
-                            case "Write BL_START Command in EEPROM":
+                            case CommandNames.WRITE_BL_START:
                                 Progresscount = 0;
                                 // A progress window left open from an earlier update is closed
                                 // before a new bootloader start is written.
@@ -965,7 +965,7 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "Read BL_START Response":
+                            case CommandNames.READ_BL_RESPONSE:
                                 if (e.Data == null)
                                     return;
                                 if (!Communication.TransparentCMD.IsTransparentStatusOk(e.Data))
@@ -1001,7 +1001,7 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "TELID Update process started":
+                            case CommandNames.FW_UPDATE_STARTED:
                                 // Only the file name after the last backslash is shown in the
                                 // progress window.
                                 string txt = m_SelectedFileFullPath.Substring(m_SelectedFileFullPath.LastIndexOf('\\') + 1);
@@ -1012,7 +1012,7 @@ namespace TELID200_Configuration_Tool
                                 ProgressWin.Show();
                                 break;
 
-                            case "Check SRAM ready":
+                            case CommandNames.CHECK_SRAM_READY:
                                 if (!Communication.TransparentCMD.IsTransparentStatusOk(e.Data))
                                 {
                                     m_RFIDreader.CancelOperation();
@@ -1029,16 +1029,16 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "Write FW Data to SRAM memory":
-                            case "Check bootloader process complete":
-                            case "Checking FW Update complete...":
+                            case CommandNames.WRITE_SRAM_DATA:
+                            case CommandNames.CHECK_BL_FINISH:
+                            case CommandNames.WRITE_FW_COMPLETE:
                                 if (ProgressWin != null && ProgressWin.IsActive && ProgressWin.IsWindowOpen == true)
                                 {
                                     ProgressWin.IncrementProgess(e.OperationName);
                                 }
                                 break;
 
-                            case "Check SRAM process success":
+                            case CommandNames.CHECK_SRAM_DISABLE:
                                 m_responseBytes.Clear();
                                 m_responseBytes.AddRange(e.Data.GetRange(1, e.Data.Count() - 1));
                                 if (!Communication.TransparentCMD.IsTransparentStatusOk(e.Data))
@@ -1054,7 +1054,7 @@ namespace TELID200_Configuration_Tool
                                 }
                                 break;
 
-                            case "FW update process complete":
+                            case CommandNames.FW_UPDATE_COMPLETE:
                                 if (ProgressWin != null && ProgressWin.IsActive && ProgressWin.IsWindowOpen == true)
                                     ProgressWin.UpdateComplete();
                                 MessageBox.Show(e.OperationName, "FW update", MessageBoxButton.OK, MessageBoxImage.Asterisk);
@@ -1176,9 +1176,9 @@ namespace TELID200_Configuration_Tool
             // value is set last.
             List<Command> cmdset = new List<Command>()
             {
-                new Command("STOP Script Command", m_RFIDreader.getv4Command(0x10, Reader_CMDs.StopScript, new byte[] { 0x00 })),
-                new Command("Get Reader Information", m_RFIDreader.getv4Command(0x10, Reader_CMDs.GetHardwareInformation, new byte[]{StdParams.GET_byte, 0x00})),
-                new Command("Set reader Field Off value", m_RFIDreader.get3000Command(0xF5, new byte[] { 0xFF })),
+                new Command(CommandNames.STOP_SCRIPT, m_RFIDreader.getv4Command(0x10, Reader_CMDs.StopScript, new byte[] { 0x00 })),
+                new Command(CommandNames.GET_READER_INFO, m_RFIDreader.getv4Command(0x10, Reader_CMDs.GetHardwareInformation, new byte[]{StdParams.GET_byte, 0x00})),
+                new Command(CommandNames.SET_AUTO_OFF, m_RFIDreader.get3000Command(0xF5, new byte[] { 0xFF })),
             };
             m_RFIDreader.StartSendingCommands(cmdset);
         }
@@ -1196,9 +1196,9 @@ namespace TELID200_Configuration_Tool
             {
                 // GET_RANDOM must come before both password commands. The handler for the password
                 // commands uses the random bytes it returns.
-                cmds.Add(new Command("GET_RANDOM", Communication.TransparentCMD.ISO15_GET_RANDOM_TranspCMD(0x12, ICMfgCode, m_RFIDreader.IsBTDevice)));
-                cmds.Add(new Command("Set PWD read", Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x40, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
-                cmds.Add(new Command("Set PWD write", Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x80, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.GET_RANDOM, Communication.TransparentCMD.ISO15_GET_RANDOM_TranspCMD(0x12, ICMfgCode, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1read, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x40, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1write, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x80, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
             }
             return cmds.ToArray();
         }
@@ -1212,9 +1212,9 @@ namespace TELID200_Configuration_Tool
         {
             List<Command> cmds = new List<Command>()
             {
-                new Command("SELECT", Communication.TransparentCMD.ISO15_SELECT_TranspCMD(0x22, m_UID.ToArray(), m_RFIDreader.IsBTDevice)),
+                new Command(CommandNames.SELECT, Communication.TransparentCMD.ISO15_SELECT_TranspCMD(0x22, m_UID.ToArray(), m_RFIDreader.IsBTDevice)),
                 new Command("WAIT", new CommandInfo.FixedWaitTime(100)),
-                new Command("Check protection register status", Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 63, 0, m_RFIDreader.IsBTDevice, null, 2))
+                new Command(CommandNames.CHECK_PROTECTION_CONFIG, Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 63, 0, m_RFIDreader.IsBTDevice, null, 2))
             };
             return cmds.ToArray();
         }
@@ -1224,9 +1224,9 @@ namespace TELID200_Configuration_Tool
         private void StartSensdingSecProtectionCommands()
         {
             List<Command> cmds = new List<Command>();
-            cmds.Add(new Command("SELECT", Communication.TransparentCMD.ISO15_SELECT_TranspCMD(0x22, m_UID.ToArray(), m_RFIDreader.IsBTDevice)));
+            cmds.Add(new Command(CommandNames.SELECT, Communication.TransparentCMD.ISO15_SELECT_TranspCMD(0x22, m_UID.ToArray(), m_RFIDreader.IsBTDevice)));
             cmds.Add(new Command("WAIT", new CommandInfo.FixedWaitTime(100)));
-            cmds.Add(new Command("Check protection register status", Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 63, 0, m_RFIDreader.IsBTDevice, null, 2)));
+            cmds.Add(new Command(CommandNames.CHECK_PROTECTION_CONFIG, Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 63, 0, m_RFIDreader.IsBTDevice, null, 2)));
             m_RFIDreader.StartSendingCommands(cmds);
         }
 
@@ -1237,8 +1237,8 @@ namespace TELID200_Configuration_Tool
         {
             List<Command> cmdset = new List<Command>()
             {
-            new Command("Search TELID started"),
-            new Command("TELID Searching", m_RFIDreader.get3000Command(0x20, null), null, new CommandInfo.ErrorHandling(false, true, false)),
+            new Command(CommandNames.START_SEARCH),
+            new Command(CommandNames.SEARCH_TELID, m_RFIDreader.get3000Command(0x20, null), null, new CommandInfo.ErrorHandling(false, true, false)),
             };
             m_RFIDreader.StartSendingCommands(cmdset);
         }
@@ -1251,7 +1251,7 @@ namespace TELID200_Configuration_Tool
         {
             List<Command> cmdset = new List<Command>()
             {
-                new Command("Get Ndef Header Information", Communication.TransparentCMD.ISO15_READ_Multiple_Block_TranspCMD(0x00, 0x03, m_RFIDreader.IsBTDevice, 0x02)),
+                new Command(CommandNames.GET_NDEF_HEADER, Communication.TransparentCMD.ISO15_READ_Multiple_Block_TranspCMD(0x00, 0x03, m_RFIDreader.IsBTDevice, 0x02)),
             };
             m_RFIDreader.StartSendingCommands(cmdset);
         }
@@ -1269,17 +1269,17 @@ namespace TELID200_Configuration_Tool
             // count of 40 gives 3 reads, starting at blocks 4, 12 and 20.
             for (uint i = 0; i < _BlockToRead; i += 0x10)
             {
-                cmdset.Add(new Command("Get Ndef message Data", Communication.TransparentCMD.ISO15_READ_Multiple_Block_TranspCMD((byte)startAdr, 0x07, m_RFIDreader.IsBTDevice, 0x02)));
+                cmdset.Add(new Command(CommandNames.GET_NDEF_DATA, Communication.TransparentCMD.ISO15_READ_Multiple_Block_TranspCMD((byte)startAdr, 0x07, m_RFIDreader.IsBTDevice, 0x02)));
                 startAdr += 0x08;
             }
-            cmdset.Add(new Command("Ndef message read completed"));
-            cmdset.Add(new Command("Read Synch Blcok config", Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 0x38, 0x01, m_RFIDreader.IsBTDevice, null, 2)));
+            cmdset.Add(new Command(CommandNames.NDEF_COMPLETE));
+            cmdset.Add(new Command(CommandNames.READ_SYNCH_BLOCK, Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 0x38, 0x01, m_RFIDreader.IsBTDevice, null, 2)));
             cmdset.AddRange(GetProfileConfigCommands(0x100));
             // The progress maximum is set before the completion marker is added, so the marker
             // does not count as a step.
             ProgressBar_process.Value = 0;
             ProgressBar_process.Maximum = cmdset.Count;
-            cmdset.Add(new Command("TELID Config Profile read completed"));
+            cmdset.Add(new Command(CommandNames.GET_CONFIG_COMPLETE));
             m_RFIDreader.StartSendingCommands(cmdset);
         }
 
@@ -1289,15 +1289,15 @@ namespace TELID200_Configuration_Tool
             // The address is taken as little-endian bytes from BitConverter on this platform. Only
             // the low two bytes are used as the extended block address.
             byte[] adrArray = BitConverter.GetBytes((int)_startBAdr);
-            cmds.Add(new Command("SELECT", Communication.TransparentCMD.ISO15_SELECT_TranspCMD(0x22, m_UID.ToArray(), m_RFIDreader.IsBTDevice)));
+            cmds.Add(new Command(CommandNames.SELECT, Communication.TransparentCMD.ISO15_SELECT_TranspCMD(0x22, m_UID.ToArray(), m_RFIDreader.IsBTDevice)));
             // The read password is set before the configuration blocks are read, after the same
             // SELECT.
             if (pwd_auth)
             {
-                cmds.Add(new Command("GET_RANDOM", Communication.TransparentCMD.ISO15_GET_RANDOM_TranspCMD(0x12, ICMfgCode, m_RFIDreader.IsBTDevice)));
-                cmds.Add(new Command("Set PWD read", Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x40, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.GET_RANDOM, Communication.TransparentCMD.ISO15_GET_RANDOM_TranspCMD(0x12, ICMfgCode, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1read, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x40, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
             }
-            cmds.Add(new Command("Read Configuration Data", Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, adrArray, m_RFIDreader.IsBTDevice)));
+            cmds.Add(new Command(CommandNames.GET_CONFIG_PROFILE, Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, adrArray, m_RFIDreader.IsBTDevice)));
             _startBAdr++;
 
             // The first block read above plus 36 more (144 / 4) gives 37 single-block reads. These
@@ -1305,7 +1305,7 @@ namespace TELID200_Configuration_Tool
             for (uint i = 0; i < 144; i += 4)
             {
                 var startadrbmem = BitConverter.GetBytes((int)_startBAdr);
-                cmds.Add(new Command("Read Configuration Data", Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, new byte[] { startadrbmem[0], startadrbmem[1] }, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.GET_CONFIG_PROFILE, Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, new byte[] { startadrbmem[0], startadrbmem[1] }, m_RFIDreader.IsBTDevice)));
                 _startBAdr++;
             }
             return cmds;
@@ -1351,7 +1351,7 @@ namespace TELID200_Configuration_Tool
                 {
                     byte[] msg = ndefConfigBytes.GetRange(loopcounter, 4).ToArray();
                     byte[] adrBytes = BitConverter.GetBytes(blockAdr);
-                    cmdset.Add(new Command("Write Configuration Data", Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrBytes[0], adrBytes[1] }, msg, m_RFIDreader.IsBTDevice)));
+                    cmdset.Add(new Command(CommandNames.SET_CONFIG_PROFILE, Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrBytes[0], adrBytes[1] }, msg, m_RFIDreader.IsBTDevice)));
                     blockAdr++;
                 }
                 ndefConfigBytes.Clear();
@@ -1397,14 +1397,14 @@ namespace TELID200_Configuration_Tool
                         for (int i = 0; i < adaptedNDEFData.Count - 1; i += 4)
                         {
                             byte[] msg = adaptedNDEFData.GetRange(i, 4).ToArray();
-                            cmdset.Add(new Command("NDEFmessage Data write", Communication.TransparentCMD.ISO15_WRITE_Block_TranspCMD((byte)(loopcounter), msg, m_RFIDreader.IsBTDevice, 2)));
+                            cmdset.Add(new Command(CommandNames.SET_NDEF_CONFIG, Communication.TransparentCMD.ISO15_WRITE_Block_TranspCMD((byte)(loopcounter), msg, m_RFIDreader.IsBTDevice, 2)));
                             loopcounter++;
                         }
-                        cmdset.Add(new Command("NDEF Message complete"));
+                        cmdset.Add(new Command(CommandNames.NDEF_WRITE_COMPLETE));
                     }
                 }
                 cmdset.Add(new Command("FIELD_OFF", m_RFIDreader.GetReaderIdCommand()));
-                cmdset.Add(new Command("TELID Config profile write complete"));
+                cmdset.Add(new Command(CommandNames.SET_CONFIG_COMPLETE));
                 // The progress counts every queued command, including markers. The completion
                 // handler then sets the value to the maximum.
                 ProgressBar_process.Value = 0;
@@ -1465,7 +1465,7 @@ namespace TELID200_Configuration_Tool
             while (memcmdbytes.Count > 0)
             {
                 adrbmem = BitConverter.GetBytes((int)startadr);
-                cmdset.Add(new Command("Write BL_START Command in EEPROM", Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, new byte[] { memcmdbytes[0], memcmdbytes[1], memcmdbytes[2], memcmdbytes[3] }, m_RFIDreader.IsBTDevice)));
+                cmdset.Add(new Command(CommandNames.WRITE_BL_START, Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, new byte[] { memcmdbytes[0], memcmdbytes[1], memcmdbytes[2], memcmdbytes[3] }, m_RFIDreader.IsBTDevice)));
                 memcmdbytes.RemoveRange(0, 4);
                 startadr++;
             }
@@ -1481,7 +1481,7 @@ namespace TELID200_Configuration_Tool
             adrbmem = BitConverter.GetBytes(472);
             // The result is read back from the same blocks 472 onward where the command was
             // stored.
-            cmdset.Add(new Command("Read BL_START Response", Communication.TransparentCMD.ISO15_Ext_READ_MultipleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, 3, 0, m_RFIDreader.IsBTDevice)));
+            cmdset.Add(new Command(CommandNames.READ_BL_RESPONSE, Communication.TransparentCMD.ISO15_Ext_READ_MultipleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, 3, 0, m_RFIDreader.IsBTDevice)));
             m_RFIDreader.StartSendingCommands(cmdset);
         }
 
@@ -1504,7 +1504,7 @@ namespace TELID200_Configuration_Tool
             while (memcmdbytes.Count > 0)
             {
                 adrbmem = BitConverter.GetBytes((int)startadr);
-                cmdset.Add(new Command("write FW Version in EEPROM", Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, new byte[] { memcmdbytes[0], memcmdbytes[1], memcmdbytes[2], memcmdbytes[3] }, m_RFIDreader.IsBTDevice)));
+                cmdset.Add(new Command(CommandNames.WRITE_REQUEST_FW_VERSION, Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, new byte[] { memcmdbytes[0], memcmdbytes[1], memcmdbytes[2], memcmdbytes[3] }, m_RFIDreader.IsBTDevice)));
                 memcmdbytes.RemoveRange(0, 4);
                 startadr++;
             }
@@ -1514,10 +1514,10 @@ namespace TELID200_Configuration_Tool
             cmdset.AddRange(GetNtagSetProtectionCommand());
             // Reading the synch block runs the stored command on the tag. The 500 ms wait then
             // gives it time before the answer blocks are read.
-            cmdset.Add(new Command("Read last block with SYNCH", Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, _synchBlockAdr, m_RFIDreader.IsBTDevice)));
+            cmdset.Add(new Command(CommandNames.READ_LAST_BLOCK, Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, _synchBlockAdr, m_RFIDreader.IsBTDevice)));
             cmdset.Add(new Command("WAIT", new CommandInfo.FixedWaitTime(500)));
             adrbmem = BitConverter.GetBytes(482);
-            cmdset.Add(new Command("TELID FW Version read information", Communication.TransparentCMD.ISO15_Ext_READ_MultipleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, 3, 0, m_RFIDreader.IsBTDevice)));
+            cmdset.Add(new Command(CommandNames.READ_RESPONSE_FW_VERSION, Communication.TransparentCMD.ISO15_Ext_READ_MultipleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, 3, 0, m_RFIDreader.IsBTDevice)));
             m_RFIDreader.StartSendingCommands(cmdset);
         }
 
@@ -1528,7 +1528,7 @@ namespace TELID200_Configuration_Tool
         private bool StartFWupdateCommands()
         {
             List<Command> cmdset = new List<Command>();
-            cmdset.Add(new Command("TELID Update process started"));
+            cmdset.Add(new Command(CommandNames.FW_UPDATE_STARTED));
             List<byte[]> data = null;
             if (FWDataBytes != null)
                 data = FWInfoFunctions.GetTransferBlocks(FWDataBytes);
@@ -1539,16 +1539,16 @@ namespace TELID200_Configuration_Tool
             // "Check SRAM ready".
             while (data.Count > 0)
             {
-                cmdset.Add(new Command("Check SRAM ready", Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 0xA0, 0x01, false, null, 18), null, new CommandInfo.ErrorHandling(false, false, false)));
+                cmdset.Add(new Command(CommandNames.CHECK_SRAM_READY, Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 0xA0, 0x01, false, null, 18), null, new CommandInfo.ErrorHandling(false, false, false)));
                 cmdset.AddRange(GetSramWriteCommands(data[0]));
                 data.RemoveAt(0);
             }
-            cmdset.Add(new Command("Checking FW Update complete..."));
-            cmdset.Add(new Command("Check SRAM process success", Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 0xA0, 0x01, false, null, 2), null, new CommandInfo.ErrorHandling(false, false, false)));
+            cmdset.Add(new Command(CommandNames.WRITE_FW_COMPLETE));
+            cmdset.Add(new Command(CommandNames.CHECK_SRAM_DISABLE, Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 0xA0, 0x01, false, null, 2), null, new CommandInfo.ErrorHandling(false, false, false)));
             byte[] adrbmem = BitConverter.GetBytes(472);
-            cmdset.Add(new Command("Check bootloader process complete", Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, false)));
+            cmdset.Add(new Command(CommandNames.CHECK_BL_FINISH, Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, false)));
             cmdset.Add(new Command("WAIT", new CommandInfo.FixedWaitTime(200)));
-            cmdset.Add(new Command("FW update process complete"));
+            cmdset.Add(new Command(CommandNames.FW_UPDATE_COMPLETE));
             // Progresscount is set to the full list length so the progress window can scale its
             // steps.
             Progresscount = cmdset.Count();
@@ -1566,7 +1566,7 @@ namespace TELID200_Configuration_Tool
             while (allBytes.Count > 0)
             {
                 List<byte> blockBytes = allBytes.GetRange(0, 32);
-                cmds.Add(new Command("Write FW Data to SRAM memory", Communication.TransparentCMD.ISO15_WRITE_SRAM_TranspCMD(0x04, startblock, 0x07, blockBytes.ToArray(), false, null, 2), null, new CommandInfo.ErrorHandling(false, true, false)));
+                cmds.Add(new Command(CommandNames.WRITE_SRAM_DATA, Communication.TransparentCMD.ISO15_WRITE_SRAM_TranspCMD(0x04, startblock, 0x07, blockBytes.ToArray(), false, null, 2), null, new CommandInfo.ErrorHandling(false, true, false)));
                 startblock += 8;
                 allBytes.RemoveRange(0, 32);
             }
