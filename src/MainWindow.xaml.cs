@@ -537,13 +537,13 @@ namespace TELID200_Configuration_Tool
                                 // The read password and the write password are told apart by this
                                 // selector byte, 0x40 for read and 0x80 for write. The same values
                                 // are used where the placeholder commands are built.
-                                writeOrRead = 0x40;
-                                orgPwd = 0x63608761;
+                                writeOrRead = NTAG_PWD_identifier.Read_Area1;
+                                orgPwd = NTAG_PWD.PWD_Read;
                             }
                             else
                             {
-                                writeOrRead = 0x80;
-                                orgPwd = 0xB9527DD3;
+                                writeOrRead = NTAG_PWD_identifier.Write_Area1;
+                                orgPwd = NTAG_PWD.PWD_Write;
                             }
 
                             // The random word is built from the two bytes returned by GET_RANDOM,
@@ -1197,8 +1197,8 @@ namespace TELID200_Configuration_Tool
                 // GET_RANDOM must come before both password commands. The handler for the password
                 // commands uses the random bytes it returns.
                 cmds.Add(new Command(CommandNames.GET_RANDOM, Communication.TransparentCMD.ISO15_GET_RANDOM_TranspCMD(0x12, ICMfgCode, m_RFIDreader.IsBTDevice)));
-                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1read, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x40, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
-                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1write, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x80, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1read, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, NTAG_PWD_identifier.Read_Area1, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1write, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, NTAG_PWD_identifier.Write_Area1, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
             }
             return cmds.ToArray();
         }
@@ -1263,18 +1263,18 @@ namespace TELID200_Configuration_Tool
         private void StartSendingNdefAndConfigCommands(int _BlockToRead)
         {
             List<Command> cmdset = new List<Command>();
-            byte startAdr = 0x04;
+            byte startAdr = InfoAddress.Start_NDEFData_Block;
             // Each command reads 8 blocks of 4 bytes, starting at block 4. The loop steps i by 16,
             // so it queues one read for every started 16 of the StillToRead count. For example, a
             // count of 40 gives 3 reads, starting at blocks 4, 12 and 20.
             for (uint i = 0; i < _BlockToRead; i += 0x10)
             {
-                cmdset.Add(new Command(CommandNames.GET_NDEF_DATA, Communication.TransparentCMD.ISO15_READ_Multiple_Block_TranspCMD((byte)startAdr, 0x07, m_RFIDreader.IsBTDevice, 0x02)));
+                cmdset.Add(new Command(CommandNames.GET_NDEF_DATA, Communication.TransparentCMD.ISO15_READ_Multiple_Block_TranspCMD(startAdr, 0x07, m_RFIDreader.IsBTDevice, 0x02)));
                 startAdr += 0x08;
             }
             cmdset.Add(new Command(CommandNames.NDEF_COMPLETE));
-            cmdset.Add(new Command(CommandNames.READ_SYNCH_BLOCK, Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, 0x38, 0x01, m_RFIDreader.IsBTDevice, null, 2)));
-            cmdset.AddRange(GetProfileConfigCommands(0x100));
+            cmdset.Add(new Command(CommandNames.READ_SYNCH_BLOCK, Communication.TransparentCMD.ISO15_READ_Config_TranspCMD(ICMfgCode, InfoAddress.Ntag_SynchBlock, 0x01, m_RFIDreader.IsBTDevice, null, 2)));
+            cmdset.AddRange(GetProfileConfigCommands(InfoAddress.Start_ProfileConfig_Block));
             // The progress maximum is set before the completion marker is added, so the marker
             // does not count as a step.
             ProgressBar_process.Value = 0;
@@ -1295,7 +1295,7 @@ namespace TELID200_Configuration_Tool
             if (pwd_auth)
             {
                 cmds.Add(new Command(CommandNames.GET_RANDOM, Communication.TransparentCMD.ISO15_GET_RANDOM_TranspCMD(0x12, ICMfgCode, m_RFIDreader.IsBTDevice)));
-                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1read, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, 0x40, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
+                cmds.Add(new Command(CommandNames.SET_PASSWORD_AREA1read, Communication.TransparentCMD.ISO15_SET_PASSWORD_TranspCMD(0x12, ICMfgCode, NTAG_PWD_identifier.Read_Area1, new byte[] { 0xFF, 0xFF, 0xFF, 0xFF }, m_RFIDreader.IsBTDevice)));
             }
             cmds.Add(new Command(CommandNames.GET_CONFIG_PROFILE, Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, adrArray, m_RFIDreader.IsBTDevice)));
             _startBAdr++;
@@ -1344,7 +1344,7 @@ namespace TELID200_Configuration_Tool
                 if (pwd_auth)
                     cmdset.AddRange(GetNtagSetProtectionCommand());
 
-                int blockAdr = 0x100;
+                int blockAdr = InfoAddress.Start_ProfileConfig_Block;
                 // Blocks are written from 0x100 upward, the same address where
                 // GetProfileConfigCommands reads them.
                 for (; loopcounter < ndefConfigBytes.Count - 1; loopcounter += 4)
@@ -1393,7 +1393,7 @@ namespace TELID200_Configuration_Tool
                             adaptedNDEFData.Add(0x00);
 
                         // convert EEPROM byteoffset to pagestart
-                        loopcounter = 64;
+                        loopcounter = InfoAddress.Start_CustomData_Block;
                         for (int i = 0; i < adaptedNDEFData.Count - 1; i += 4)
                         {
                             byte[] msg = adaptedNDEFData.GetRange(i, 4).ToArray();
