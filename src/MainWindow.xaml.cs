@@ -120,7 +120,7 @@ namespace TELID200_Configuration_Tool
                         switch (product.ProductCode)
                         {
                             case 'A':
-                                TextBox_TELIDdescription.Text = string.Format("{0}", "Sensor transponder with RFID / NFC contactless communication interface");
+                                TextBox_TELIDdescription.Text = string.Format("{0}", TELID_Info_Strings.TELID200m);
                                 Image_TELID.Source = new BitmapImage(new Uri(@"\Resources\T21x_Pictogram.png", UriKind.Relative));
                                 break;
 
@@ -129,9 +129,9 @@ namespace TELID200_Configuration_Tool
                                 if (CheckBox_Press.IsEnabled) CheckBox_Press.IsEnabled = false;
 
                                 if (product.ProductVersion == '4')
-                                    TextBox_TELIDdescription.Text = string.Format("{0}", "Passive temperature sensor transponder, support UID, data storage and high precision temperature.");
+                                    TextBox_TELIDdescription.Text = string.Format("{0}", TELID_Info_Strings.TELID_211_m);
                                 else
-                                    TextBox_TELIDdescription.Text = string.Format("{0}", "Passive temperature sensor transponder, support UID and data storage.");
+                                    TextBox_TELIDdescription.Text = string.Format("{0}", TELID_Info_Strings.TELID_21x_m);
 
                                 switch (product.ProductVersion)
                                 {
@@ -177,12 +177,12 @@ namespace TELID200_Configuration_Tool
                                         Image_TELID.Source = new BitmapImage(new Uri(@"\Resources\T29x_Pictogram.png", UriKind.Relative));
                                         break;
                                 }
-                                TextBox_TELIDdescription.Text = string.Format("{0}", "Multi-Sensor transponder supporting measurement of temperature, relative humidity and env. pressure");
+                                TextBox_TELIDdescription.Text = string.Format("{0}", TELID_Info_Strings.TELID_290_m);
                                 break;
 
                             case 'E':
                                 if (!CheckBox_Press.IsEnabled) CheckBox_Press.IsEnabled = true;
-                                TextBox_TELIDdescription.Text = string.Format("{0}", "Passive preassure sensor transponder, support UID, data storage.");
+                                TextBox_TELIDdescription.Text = string.Format("{0}", TELID_Info_Strings.TELID_24x_m);
                                 Image_TELID.Source = new BitmapImage(new Uri(@"\Resources\TELID24x_keller.png", UriKind.Relative));
                                 break;
 
@@ -204,7 +204,7 @@ namespace TELID200_Configuration_Tool
                             GridDescripton.Visibility = Visibility.Visible;
                         }
                         if (string.IsNullOrEmpty(TextBox_TELIDdescription.Text))
-                            TextBox_TELIDdescription.Text = string.Format("{0}", "Sensor transponder with RFID / NFC contactless communication interface");
+                            TextBox_TELIDdescription.Text = string.Format("{0}", TELID_Info_Strings.TELID200m);
                     }
                     else
                     {
@@ -269,8 +269,8 @@ namespace TELID200_Configuration_Tool
         public MainWindow()
         {
             InitializeComponent();
-            this.Title = string.Format("{0}", "TELID®200 configuration tool");
-            Tracer.Initialize("TELID®200 configuration tool");
+            this.Title = string.Format("{0}", AppInfo.APP_NAME);
+            Tracer.Initialize(AppInfo.APP_NAME);
             Tracer.WriteLine(string.Format("SW Version: {0}", AppInfo.GetBuildVersion()));
             
             // The local folder must exist because firmware files are looked up there.
@@ -479,7 +479,7 @@ namespace TELID200_Configuration_Tool
                                     Tracer.WriteLine("Reader Detect Window still open -> CLOSE");
                                 }
                                 m_readerID = e.readerIDAsInteger;
-                                ChangeReaderStatus(string.Format("Reader connected. ID: {0}", m_readerID));
+                                ChangeReaderStatus(string.Format(UIInfoString.ReaderInfo, m_readerID));
                                 StartGetReaderInfocommand();
                             }
                             break;
