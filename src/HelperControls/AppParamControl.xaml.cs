@@ -539,18 +539,18 @@ namespace TELID200_Configuration_Tool.HelperControls
             // This check always passes here, because the -1 case has already returned.
             if (ComboBox_TempUnit.SelectedIndex != -1)
             {
-                // The first byte is the unit code for the selected position: 0 gives 0b0000_0001
-                // and 1 gives 0b0000_0010. Any other index falls back to the first code.
+                // The first byte is the unit code for the selected position. Any other index falls
+                // back to the first code.
                 switch (ComboBox_TempUnit.SelectedIndex)
                 {
                     case 0:
-                        temp.Add(0b0000_0001);
+                        temp.Add((byte)Units.Temp_Celcius);
                         break;
                     case 1:
-                        temp.Add(0b0000_0010);
+                        temp.Add((byte)Units.Temp_Fahrenheit);
                         break;
                     default:
-                        temp.Add(0b0000_0001);
+                        temp.Add((byte)Units.Temp_Celcius);
                         break;
                 }
             }
@@ -575,18 +575,17 @@ namespace TELID200_Configuration_Tool.HelperControls
         {
             List<byte> temp = new List<byte>();
             if (ComboBox_HumUnit.SelectedIndex == -1) { return new MeasureParam(); }
-            // Humidity codes are 0b0000_1010 for position 0 and 0b0000_1011 for position 1. Any
-            // other index falls back to position 0.
+            // Any other index falls back to position 0.
             switch (ComboBox_HumUnit.SelectedIndex)
             {
                 case 0:
-                    temp.Add(0b0000_1010);
+                    temp.Add((byte)Units.HumidityRel);
                     break;
                 case 1:
-                    temp.Add(0b0000_1011);
+                    temp.Add((byte)Units.HumidityGround);
                     break;
                 default:
-                    temp.Add(0b0000_1010);
+                    temp.Add((byte)Units.HumidityRel);
                     break;
             }
             // format byte
@@ -605,29 +604,28 @@ namespace TELID200_Configuration_Tool.HelperControls
             List<byte> temp = new List<byte>();
             if (ComboBox_PressUnit.SelectedIndex == -1) { return new MeasureParam(); }
             // Positions 0 to 5 follow the order bar, mbar, psi, MPa, KPa, HPa set in AddUnits.
-            // They map to consecutive codes from 0b0001_0100 up to 0b0001_1001.
             switch (ComboBox_PressUnit.SelectedIndex)
             {
                 case 0:
-                    temp.Add(0b0001_0100);
+                    temp.Add((byte)Units.Press_bar);
                     break;
                 case 1:
-                    temp.Add(0b0001_0101);
+                    temp.Add((byte)Units.Press_mbar);
                     break;
                 case 2:
-                    temp.Add(0b0001_0110);
+                    temp.Add((byte)Units.Press_psi);
                     break;
                 case 3:
-                    temp.Add(0b0001_0111);
+                    temp.Add((byte)Units.Press_MPa);
                     break;
                 case 4:
-                    temp.Add(0b0001_1000);
+                    temp.Add((byte)Units.Press_KPa);
                     break;
                 case 5:
-                    temp.Add(0b0001_1001);
+                    temp.Add((byte)Units.Press_HPa);
                     break;
                 default:
-                    temp.Add(0b0001_0100);
+                    temp.Add((byte)Units.Press_bar);
                     break;
             }
             // format byte
@@ -645,24 +643,23 @@ namespace TELID200_Configuration_Tool.HelperControls
         {
             List<byte> temp = new List<byte>();
             if (ComboBox_VoltUnit.SelectedIndex == -1) { return new MeasureParam(); }
-            // Positions 0 to 3 follow the order V, mV, uV, nV set in AddUnits. They map to
-            // consecutive codes from 0b0001_1110 up to 0b0010_0001.
+            // Positions 0 to 3 follow the order V, mV, uV, nV set in AddUnits.
             switch (ComboBox_VoltUnit.SelectedIndex)
             {
                 case 0:
-                    temp.Add(0b0001_1110);
+                    temp.Add((byte)Units.Volt_V);
                     break;
                 case 1:
-                    temp.Add(0b0001_1111);
+                    temp.Add((byte)Units.Volt_mV);
                     break;
                 case 2:
-                    temp.Add(0b0010_0000);
+                    temp.Add((byte)Units.Volt_uV);
                     break;
                 case 3:
-                    temp.Add(0b0010_0001);
+                    temp.Add((byte)Units.Volt_nV);
                     break;
                 default:
-                    temp.Add(0b0001_1111);
+                    temp.Add((byte)Units.Volt_mV);
                     break;
             }
             // format byte
@@ -683,13 +680,13 @@ namespace TELID200_Configuration_Tool.HelperControls
             switch (ComboBox_VoltUnit.SelectedIndex)
             {
                 case 0:
-                    temp.Add(0b0110_1110);
+                    temp.Add((byte)Units.Force_N);
                     break;
                 case 1:
-                    temp.Add(0b0110_1111);
+                    temp.Add((byte)Units.Force_kN);
                     break;
                 default:
-                    temp.Add(0b0110_1110);
+                    temp.Add((byte)Units.Force_N);
                     break;
             }
             // format byte
@@ -712,51 +709,51 @@ namespace TELID200_Configuration_Tool.HelperControls
             switch (ComboBox_HumUnit.SelectedIndex)
             {
                 case 0:
-                    temp.Add(0b0000_1010);
+                    temp.Add((byte)Units.HumidityRel);
                     break;
                 case 1:
-                    temp.Add(0b0000_1011);
+                    temp.Add((byte)Units.HumidityGround);
                     break;
                 default:
-                    temp.Add(0b0000_1010);
+                    temp.Add((byte)Units.HumidityRel);
                     break;
             }
             //pressure
             switch (ComboBox_PressUnit.SelectedIndex)
             {
                 case 0:
-                    temp.Add(0b0001_0100);
+                    temp.Add((byte)Units.Press_bar);
                     break;
                 case 1:
-                    temp.Add(0b0001_0101);
+                    temp.Add((byte)Units.Press_mbar);
                     break;
                 case 2:
-                    temp.Add(0b0001_0110);
+                    temp.Add((byte)Units.Press_psi);
                     break;
                 case 3:
-                    temp.Add(0b0001_0111);
+                    temp.Add((byte)Units.Press_MPa);
                     break;
                 case 4:
-                    temp.Add(0b0001_1000);
+                    temp.Add((byte)Units.Press_KPa);
                     break;
                 case 5:
-                    temp.Add(0b0001_1001);
+                    temp.Add((byte)Units.Press_HPa);
                     break;
                 default:
-                    temp.Add(0b0001_0100);
+                    temp.Add((byte)Units.Press_bar);
                     break;
             }
             //temperature
             switch (ComboBox_TempUnit.SelectedIndex)
             {
                 case 0:
-                    temp.Add(0b0000_0001);
+                    temp.Add((byte)Units.Temp_Celcius);
                     break;
                 case 1:
-                    temp.Add(0b0000_0010);
+                    temp.Add((byte)Units.Temp_Fahrenheit);
                     break;
                 default:
-                    temp.Add(0b0000_0001);
+                    temp.Add((byte)Units.Temp_Celcius);
                     break;
             }
             //Reading control (always data valid byte)
