@@ -1664,12 +1664,12 @@ namespace TELID200_Configuration_Tool
 
                     if (CheckBox_Press.IsChecked == true)
                     {
-                        if (MSSCode.Substring(1, 1) == "E")
+                        if (MSSCode.Substring(1, 1) == TELIDProductCodes.TELID_243m)
                         {
                             newConfig.MeasureMagnitude += 0x01;
                             newConfig.Unit_param1 = (PanelParamUnit.Children[0] as AppParamControl).Get_PressUnitConfiguration();
                         }
-                        else if (MSSCode.Substring(1, 1) == "J")
+                        else if (MSSCode.Substring(1, 1) == TELIDProductCodes.TELID_29Xm)
                         {
                             newConfig.MeasureMagnitude += 0x02;
                             newConfig.Unit_param2 = (PanelParamUnit.Children[0] as AppParamControl).Get_PressUnitConfiguration();
@@ -1678,12 +1678,12 @@ namespace TELID200_Configuration_Tool
 
                     if (CheckBox_Temp.IsChecked == true)
                     {
-                        if (MSSCode.Substring(1, 1) == "E")
+                        if (MSSCode.Substring(1, 1) == TELIDProductCodes.TELID_243m)
                         {
                             newConfig.MeasureMagnitude += 0x02;
                             newConfig.Unit_param2 = (PanelParamUnit.Children[0] as AppParamControl).Get_TempUnitConfiguration();
                         }
-                        else if (MSSCode.Substring(1, 1) == "J")
+                        else if (MSSCode.Substring(1, 1) == TELIDProductCodes.TELID_29Xm)
                         {
                             newConfig.MeasureMagnitude += 0x04;
                             newConfig.Unit_param3 = (PanelParamUnit.Children[0] as AppParamControl).Get_TempUnitConfiguration();
@@ -2103,20 +2103,20 @@ namespace TELID200_Configuration_Tool
                 // GetCurrentProfileParam, and the selected profile is updated in place.
                 switch (MSSCode.Substring(1, 1))
                 {
-                    case "A":
-                    case "B":
+                    case TELIDProductCodes.TELID_200m:
+                    case TELIDProductCodes.TELID_21Xm:
                         magSel = (byte)0x01;
                         break;
 
-                    case "G":
-                    case "H":
+                    case TELIDProductCodes.TELID_26Xm:
+                    case TELIDProductCodes.TELID_25Xm:
                         if (CheckBox_Volt.IsChecked == true)
                         {
                             magSel++;
                         }
                         break;
 
-                    case "E":
+                    case TELIDProductCodes.TELID_243m:
                         if (CheckBox_Press.IsChecked == true)
                         {
                             magSel++;
@@ -2127,7 +2127,7 @@ namespace TELID200_Configuration_Tool
                         }
                         break;
 
-                    case "J":
+                    case TELIDProductCodes.TELID_29Xm:
                     default:
                         if (CheckBox_Hum.IsChecked == true)
                         {
@@ -2147,7 +2147,7 @@ namespace TELID200_Configuration_Tool
                 m_config.ConfigProfile.Profiles[ComboBox_profile.SelectedIndex].MeasureMagnitude = en_magn;
                 // The parameter control is built with the 'J' layout, whatever product code the
                 // tag has.
-                appcont = new AppParamControl(m_config.ConfigProfile.Profiles[ComboBox_profile.SelectedIndex], "J");
+                appcont = new AppParamControl(m_config.ConfigProfile.Profiles[ComboBox_profile.SelectedIndex], TELIDProductCodes.TELID_29Xm);
                 if (appcont != null)
                     PanelParamUnit.Children.Add(appcont);
             }

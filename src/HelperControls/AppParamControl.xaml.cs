@@ -90,8 +90,8 @@ namespace TELID200_Configuration_Tool.HelperControls
             // order.
             switch (TELIDType)
             {
-                case "A":
-                case "B":
+                case TELIDProductCodes.TELID_200m:
+                case TELIDProductCodes.TELID_21Xm:
                     // The stored unit code is cast to Units. GetSelectedUnitIndex turns it into a
                     // position in the list that AddUnits filled for this box.
                     ComboBox_TempUnit.SelectedIndex = GetSelectedUnitIndex((Units)config.Unit_param1.units);
@@ -101,7 +101,7 @@ namespace TELID200_Configuration_Tool.HelperControls
                     ComboBox_TempLeftDigits.SelectedIndex = ParamFunctions.SelectionfromLeftDigits((byte)((config.Unit_param1.decformat & 0xF0) >> 4));
                     ComboBox_TempRightDigits.SelectedIndex = ParamFunctions.SelectionfromRigthDigits((byte)(config.Unit_param1.decformat & 0x0F));
                     break;
-                case "E":
+                case TELIDProductCodes.TELID_243m:
                     ComboBox_PressUnit.SelectedIndex = GetSelectedUnitIndex((Units)config.Unit_param1.units);
                     ComboBox_PressLeftDigits.SelectedIndex = ParamFunctions.SelectionfromLeftDigits((byte)((config.Unit_param1.decformat & 0xF0) >> 4));
                     ComboBox_PressRightDigits.SelectedIndex = ParamFunctions.SelectionfromRigthDigits((byte)(config.Unit_param1.decformat & 0x0F));
@@ -109,12 +109,12 @@ namespace TELID200_Configuration_Tool.HelperControls
                     ComboBox_TempLeftDigits.SelectedIndex = ParamFunctions.SelectionfromLeftDigits((byte)((config.Unit_param2.decformat & 0xF0) >> 4));
                     ComboBox_TempRightDigits.SelectedIndex = ParamFunctions.SelectionfromRigthDigits((byte)(config.Unit_param2.decformat & 0x0F));
                     break;
-                case "H":
+                case TELIDProductCodes.TELID_25Xm:
                     ComboBox_VoltUnit.SelectedIndex = GetSelectedUnitIndex((Units)config.Unit_param1.units);
                     ComboBox_VoltLeftDigits.SelectedIndex = ParamFunctions.SelectionfromLeftDigits((byte)((config.Unit_param1.decformat & 0xF0) >> 4));
                     ComboBox_VoltRightDigits.SelectedIndex = ParamFunctions.SelectionfromRigthDigits((byte)(config.Unit_param1.decformat & 0x0F));
                     break;
-                case "G":
+                case TELIDProductCodes.TELID_26Xm:
                     ComboBox_VoltUnit.SelectedIndex = GetSelectedUnitIndex((Units)config.Unit_param1.units);
                     ComboBox_VoltLeftDigits.SelectedIndex = ParamFunctions.SelectionfromLeftDigits((byte)((config.Unit_param1.decformat & 0xF0) >> 4));
                     ComboBox_VoltRightDigits.SelectedIndex = ParamFunctions.SelectionfromRigthDigits((byte)(config.Unit_param1.decformat & 0x0F));
@@ -122,7 +122,7 @@ namespace TELID200_Configuration_Tool.HelperControls
                     ComboBox_TempLeftDigits.SelectedIndex = ParamFunctions.SelectionfromLeftDigits((byte)((config.Unit_param2.decformat & 0xF0) >> 4));
                     ComboBox_TempRightDigits.SelectedIndex = ParamFunctions.SelectionfromRigthDigits((byte)(config.Unit_param2.decformat & 0x0F));
                     break;
-                case "J":
+                case TELIDProductCodes.TELID_29Xm:
                     ComboBox_HumUnit.SelectedIndex = GetSelectedUnitIndex((Units)config.Unit_param1.units);
                     ComboBox_HumLeftDigits.SelectedIndex = ParamFunctions.SelectionfromLeftDigits((byte)((config.Unit_param1.decformat & 0xF0) >> 4));
                     ComboBox_HumRightDigits.SelectedIndex = ParamFunctions.SelectionfromRigthDigits((byte)(config.Unit_param1.decformat & 0x0F));
@@ -221,13 +221,13 @@ namespace TELID200_Configuration_Tool.HelperControls
 
                 switch (TELIDType)
                 {
-                    case "A":
-                    case "B":
+                    case TELIDProductCodes.TELID_200m:
+                    case TELIDProductCodes.TELID_21Xm:
                         ComboBox_TempUnit.Items.Add(UnitsNames.TempCelcius);
                         ComboBox_TempUnit.Items.Add(UnitsNames.TempFahrenheit);
                         TempParamGrid.Visibility = System.Windows.Visibility.Visible;
                         break;
-                    case "E":
+                    case TELIDProductCodes.TELID_243m:
                         // For type "E", bit 0 of the magnitude byte enables pressure and bit 1
                         // enables temperature. A value of 0b11 shows both grids.
                         if ((_measConfig & 0b01) == 0b01)
@@ -247,7 +247,7 @@ namespace TELID200_Configuration_Tool.HelperControls
                             TempParamGrid.Visibility = System.Windows.Visibility.Visible;
                         }
                         break;
-                    case "H":
+                    case TELIDProductCodes.TELID_25Xm:
                         // For types "H" and "G", bit 0 enables voltage. For "G", bit 1 also
                         // enables temperature.
                         if ((_measConfig & 0b01) == 0b01)
@@ -259,7 +259,7 @@ namespace TELID200_Configuration_Tool.HelperControls
                             VoltParamGrid.Visibility = System.Windows.Visibility.Visible;
                         }
                         break;
-                    case "G":
+                    case TELIDProductCodes.TELID_26Xm:
                         if ((_measConfig & 0b01) == 0b01)
                         {
                             ComboBox_VoltUnit.Items.Add(UnitsNames.Volt_V);
@@ -275,7 +275,7 @@ namespace TELID200_Configuration_Tool.HelperControls
                             TempParamGrid.Visibility = System.Windows.Visibility.Visible;
                         }
                         break;
-                    case "J":
+                    case TELIDProductCodes.TELID_29Xm:
                     default:
                         // For "J" and any other type, bit 0 enables humidity, bit 1 enables
                         // pressure and bit 2 enables temperature. For example, 0b101 shows the
