@@ -1288,7 +1288,7 @@ namespace TELID200_Configuration_Tool
             List<Command> cmds = new List<Command>();
             // The address is taken as little-endian bytes from BitConverter on this platform. Only
             // the low two bytes are used as the extended block address.
-            byte[] adrArray = BitConverter.GetBytes((int)_startBAdr);
+            byte[] adrArray = BitConverter.GetBytes(_startBAdr);
             cmds.Add(new Command(CommandNames.SELECT, Communication.TransparentCMD.ISO15_SELECT_TranspCMD(0x22, m_UID.ToArray(), m_RFIDreader.IsBTDevice)));
             // The read password is set before the configuration blocks are read, after the same
             // SELECT.
@@ -1304,7 +1304,7 @@ namespace TELID200_Configuration_Tool
             // cover blocks 0x100 to 0x124, which is 148 bytes.
             for (uint i = 0; i < 144; i += 4)
             {
-                var startadrbmem = BitConverter.GetBytes((int)_startBAdr);
+                var startadrbmem = BitConverter.GetBytes(_startBAdr);
                 cmds.Add(new Command(CommandNames.GET_CONFIG_PROFILE, Communication.TransparentCMD.ISO15_Ext_READ_SingleBlock_TranspCMD(0x12, new byte[] { startadrbmem[0], startadrbmem[1] }, m_RFIDreader.IsBTDevice)));
                 _startBAdr++;
             }
@@ -1464,7 +1464,7 @@ namespace TELID200_Configuration_Tool
             byte[] adrbmem;
             while (memcmdbytes.Count > 0)
             {
-                adrbmem = BitConverter.GetBytes((int)startadr);
+                adrbmem = BitConverter.GetBytes(startadr);
                 cmdset.Add(new Command(CommandNames.WRITE_BL_START, Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, new byte[] { memcmdbytes[0], memcmdbytes[1], memcmdbytes[2], memcmdbytes[3] }, m_RFIDreader.IsBTDevice)));
                 memcmdbytes.RemoveRange(0, 4);
                 startadr++;
@@ -1503,7 +1503,7 @@ namespace TELID200_Configuration_Tool
             byte[] adrbmem;
             while (memcmdbytes.Count > 0)
             {
-                adrbmem = BitConverter.GetBytes((int)startadr);
+                adrbmem = BitConverter.GetBytes(startadr);
                 cmdset.Add(new Command(CommandNames.WRITE_REQUEST_FW_VERSION, Communication.TransparentCMD.ISO15_Ext_WRITE_SingleBlock_TranspCMD(0x12, new byte[] { adrbmem[0], adrbmem[1] }, new byte[] { memcmdbytes[0], memcmdbytes[1], memcmdbytes[2], memcmdbytes[3] }, m_RFIDreader.IsBTDevice)));
                 memcmdbytes.RemoveRange(0, 4);
                 startadr++;
@@ -1698,7 +1698,7 @@ namespace TELID200_Configuration_Tool
                     // Measurement Parameter
                     newConfig.DigitsSeparator = ParamFunctions.DecSeparatorfromSelection(ComboBox_Seperator.SelectedIndex);
                     newConfig.OutputFormat = ParamFunctions.DatasetFormatfromSelection(ComboBox_OutputFormat.SelectedIndex);
-                    newConfig.NumMeasure = (byte)ParamFunctions.CountMeasurefromSelection(ComboBox_Meascount.SelectedIndex);
+                    newConfig.NumMeasure = ParamFunctions.CountMeasurefromSelection(ComboBox_Meascount.SelectedIndex);
                     newConfig.AutoMeasure = CheckBox_Auto.IsChecked.Value;
                     // byte.Parse throws for an empty or out-of-range value, for example 300. The
                     // exception ends the write before anything is sent.
@@ -1708,9 +1708,9 @@ namespace TELID200_Configuration_Tool
 
                     //Sensor Parameter
                     newConfig.messtype = ParamFunctions.MessTypeFromSelection(ComboBox_measureType.SelectedIndex);
-                    newConfig.samplerate = (TextBox_MeasSample.Text != string.Empty ? (byte)byte.Parse(TextBox_MeasSample.Text) : (byte)0);
-                    newConfig.resolution = (TextBox_MeasResoluction.Text != string.Empty ? (byte)byte.Parse(TextBox_MeasResoluction.Text) : (byte)0);
-                    newConfig.range = (TextBox_MeasRange.Text != string.Empty ? (byte)byte.Parse(TextBox_MeasRange.Text) : (byte)0);
+                    newConfig.samplerate = (TextBox_MeasSample.Text != string.Empty ? byte.Parse(TextBox_MeasSample.Text) : (byte)0);
+                    newConfig.resolution = (TextBox_MeasResoluction.Text != string.Empty ? byte.Parse(TextBox_MeasResoluction.Text) : (byte)0);
+                    newConfig.range = (TextBox_MeasRange.Text != string.Empty ? byte.Parse(TextBox_MeasRange.Text) : (byte)0);
                     // A profile with the same name is removed before the new one is added. This
                     // leaves one entry per name, and the edited profile ends up last in the list.
                     _config.ConfigProfile.Profiles.Remove(_config.ConfigProfile.Profiles.Find(x => x.ProfileName == newConfig.ProfileName));
@@ -2083,10 +2083,9 @@ namespace TELID200_Configuration_Tool
 
         private void TextBox_CustomInfo_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var comlicated = (sender as TextBox).Text;
             // The counter shows UTF-8 bytes, not characters, so non-ASCII text counts more than
             // once.
-            TextBox_Remarkcount.Text = string.Format("{0}", GetCustomTextLength(comlicated));
+            TextBox_Remarkcount.Text = string.Format("{0}", GetCustomTextLength((sender as TextBox).Text));
         }
 
         private void CheckBox_Magnitude_Click(object sender, RoutedEventArgs e)
@@ -2096,7 +2095,6 @@ namespace TELID200_Configuration_Tool
                 PanelParamUnit.Children.Clear();
                 // The handler needs a read configuration and a selected profile. Without them, the
                 // exception is swallowed and the panel is left cleared.
-                byte en_magn = m_config.ConfigProfile.Profiles[ComboBox_profile.SelectedIndex].MeasureMagnitude;
                 AppParamControl appcont;
                 byte magSel = 0;
                 // The mask is rebuilt from the check boxes with the same bit layout as
@@ -2105,7 +2103,7 @@ namespace TELID200_Configuration_Tool
                 {
                     case TELIDProductCodes.TELID_200m:
                     case TELIDProductCodes.TELID_21Xm:
-                        magSel = (byte)0x01;
+                        magSel = 0x01;
                         break;
 
                     case TELIDProductCodes.TELID_26Xm:
@@ -2143,8 +2141,7 @@ namespace TELID200_Configuration_Tool
                         }
                         break;
                 }
-                en_magn = magSel;
-                m_config.ConfigProfile.Profiles[ComboBox_profile.SelectedIndex].MeasureMagnitude = en_magn;
+                m_config.ConfigProfile.Profiles[ComboBox_profile.SelectedIndex].MeasureMagnitude = magSel;
                 // The parameter control is built with the 'J' layout, whatever product code the
                 // tag has.
                 appcont = new AppParamControl(m_config.ConfigProfile.Profiles[ComboBox_profile.SelectedIndex], TELIDProductCodes.TELID_29Xm);

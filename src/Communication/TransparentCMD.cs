@@ -18,9 +18,9 @@ namespace TELID200_Configuration_Tool.Communication
         public static byte[] getTranspCMD(byte _mod, byte _TxCRC, byte _RxCheck, byte[] Param, byte[] _TranspData, bool IsBTconnection)
         {
             List<byte> trasp_cmd_buffer = new List<byte>();
-            trasp_cmd_buffer.Add((byte)0x01);
+            trasp_cmd_buffer.Add(0x01);
             trasp_cmd_buffer.Add(TRANSPARENT_CMD);
-            trasp_cmd_buffer.Add((byte)0x02);
+            trasp_cmd_buffer.Add(0x02);
             trasp_cmd_buffer.Add(_mod);
             trasp_cmd_buffer.Add(_TxCRC);
             trasp_cmd_buffer.Add(_RxCheck);
@@ -36,7 +36,7 @@ namespace TELID200_Configuration_Tool.Communication
             trasp_cmd_buffer.AddRange(Checksum.GetCRC16(trasp_cmd_buffer));
             if (IsBTconnection) {
                 // Added after the CRC, so the trailer is not covered by it.
-                trasp_cmd_buffer.Add((byte)0x33);
+                trasp_cmd_buffer.Add(0x33);
             }
             return trasp_cmd_buffer.ToArray();
         }

@@ -110,7 +110,7 @@ namespace TELID200_Configuration_Tool.Configurations
         public ConfigProfile(List<byte> _rawData) : this()
         {
             // Only the first 48 bytes are read. Longer input is kept whole in m_configbytes.
-            if (_rawData.Count < 48)
+            if (_rawData.Count < ConfigParamInfo.PROFILE_SIZE)
                 throw new Exception("not enough profile data bytes");
             // Copy so the caller's list can be consumed without changing the stored bytes.
             this.m_configbytes = new List<byte>(_rawData.ToArray());
@@ -185,8 +185,8 @@ namespace TELID200_Configuration_Tool.Configurations
             result.Add(this.range);
             result.Add((byte)this.messtype);
             // Bytes 40-47 are padded with zeros, so res_data_2 is not written back.
-            while (result.Count < 48)
-                result.Add((byte)0x00);
+            while (result.Count < ConfigParamInfo.PROFILE_SIZE)
+                result.Add(0x00);
             return result;
         }
     }
