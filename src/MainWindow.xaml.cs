@@ -590,9 +590,8 @@ namespace TELID200_Configuration_Tool
 
         /// <summary>
         /// This is the central state machine. Every command list ends up here once per command, and
-        /// the branch is chosen by the command's name. The names must therefore match, character
-        /// for character, the strings passed to new Command(...) elsewhere in this file. Renaming a
-        /// command on only one side silently drops its handling.
+        /// the branch is chosen by the command's name, the CommandNames value passed to
+        /// new Command(...) elsewhere in this file.
         /// </summary>
         private void RFIDreader_CommandResultChanged(object sender, CommandResultEventArgs e)
         {
